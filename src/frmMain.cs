@@ -648,7 +648,8 @@ namespace LinkClient
 						if (SessionInfo.SocketClient.Connected)
 						{
 							byte[] myReadBuffer = new byte[SessionInfo.SocketClient.ReceiveBufferSize + 1];
-                            SessionInfo.ReceiveStream.Read(myReadBuffer, 0, SessionInfo.SocketClient.ReceiveBufferSize);
+                            if (SessionInfo.ReceiveStream.Read(myReadBuffer, 0, SessionInfo.SocketClient.ReceiveBufferSize) == 0)
+                                throw new IOException("The server closed the connection.");
 
 							string Packet = System.Text.Encoding.ASCII.GetString(myReadBuffer);
 							Packet = Encryption.DecryptData(Packet.ToCharArray()); //DECRYPT THE PACKET!
@@ -663,7 +664,7 @@ namespace LinkClient
 					}
 					catch (Exception ex)
 					{
-						if (ex.Message != "Thread was being aborted.")
+						if (!ex.Message.Contains("Thread was being aborted."))
 						{
 							MessageBox.Show("Link has encountered an error. Here are the possible reasons for this fault:" + "\n\n" + 
                                             "(1) - You have lost your connection to the internet" + "\n\n" + 
