@@ -216,8 +216,13 @@ namespace LinkServer
             return lClients.Find(cUser => cUser.Nickname.Equals(sNickname));
         }
 
+        /// <summary>
+        /// Waits for the client to finish its login (version, nickname and "I", 100 ms apart) and
+        /// to start listening, so that it reads the reset and reports its connection error.
+        /// </summary>
         private static void Reset(Client cClient)
         {
+            Thread.Sleep(500);
             Console.WriteLine("reset " + (cClient.Nickname ?? "?"));
             cClient.SocketClient.LingerState = new LingerOption(true, 0);
             cClient.SocketClient.Close();

@@ -69,7 +69,7 @@ namespace LinkClient.Tests
                 }
             });
 
-            mDone.WaitOne();
+            Assert.True(mDone.WaitOne(60000), "the UI thread did not finish the test");
             if (eFailure != null) throw new Exception(eFailure.Message, eFailure);
         }
 
@@ -114,25 +114,26 @@ namespace LinkClient.Tests
         public static List<string> Answering(Action aTrigger, DialogResult dResult = DialogResult.OK, string sInput = null, int iWait = 0)
         {
             List<string> lTexts = new List<string>();
+            HashSet<Form> hAnswered = new HashSet<Form>();
             System.Windows.Forms.Timer tAnswer = new System.Windows.Forms.Timer();
             tAnswer.Interval = 50;
             tAnswer.Tick += (s, e) =>
             {
-                foreach (Form fDialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList())
+                foreach (Form fDialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && hAnswered.Add(f)).ToList())
                 {
                     FieldInfo fText = fDialog.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
                     if (fText != null)
                     {
                         lock (lTexts) lTexts.Add((string)fText.GetValue(fDialog));
-                        fDialog.BeginInvoke(new Action(() => fDialog.DialogResult = dResult));
+                        // A message box may be shown by the client's listening thread.
+                        if (fDialog.InvokeRequired) fDialog.BeginInvoke(new Action(() => fDialog.DialogResult = dResult));
+                        else fDialog.DialogResult = dResult;
                     }
                     else
                     {
-                        TextBox tInput = AllControls(fDialog).OfType<TextBox>().First();
-                        tInput.Text = sInput;
+                        AllControls(fDialog).OfType<TextBox>().First().Text = sInput;
                         AllControls(fDialog).OfType<Button>().First(b => b.Text == "OK").PerformClick();
                     }
-                    fDialog.Hide();
                 }
             };
             tAnswer.Start();
@@ -166,7 +167,6 @@ namespace LinkClient.Tests
         /// <summary>Fills the main window's fields and presses Connect.</summary>
         public static void Connect(frmMain fMain, Server sServer, string sNickname, string sPassword = Server.Password)
         {
-            Get<ComboBox>(fMain, "cboProfileSelect").SelectedIndex = -1;
             SetText(fMain, "txtNickname", sNickname);
             SetText(fMain, "txtIPAddress", "127.0.0.1");
             SetText(fMain, "txtPassword", sPassword);
