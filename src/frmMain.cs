@@ -649,7 +649,11 @@ namespace LinkClient
 						{
 							byte[] myReadBuffer = new byte[SessionInfo.SocketClient.ReceiveBufferSize + 1];
                             if (SessionInfo.ReceiveStream.Read(myReadBuffer, 0, SessionInfo.SocketClient.ReceiveBufferSize) == 0)
+                            {
+                                // The server closed the connection: no more user list requests until the error is answered.
+                                this.Invoke(new MethodInvoker(GetUsers.Stop));
                                 throw new IOException("The server closed the connection.");
+                            }
 
 							string Packet = System.Text.Encoding.ASCII.GetString(myReadBuffer);
 							Packet = Encryption.DecryptData(Packet.ToCharArray()); //DECRYPT THE PACKET!
