@@ -95,7 +95,6 @@ namespace LinkClient.Tests
                     Assert.False(bSend.Enabled);
                     Ui.SetText(fMain, "txtMessage", "hello there");
                     Assert.True(bSend.Enabled);
-
                     Ui.Click(fMain, "btnSend");
                     pBob.Send("Mhi alice");
 
@@ -196,6 +195,7 @@ namespace LinkClient.Tests
 
                     sMessage = Ui.Answering(() => Ui.Connect(fMain, sServer, "alice"), iWait: 5000).Single();
                     Assert.StartsWith("Link has encountered an error.", sMessage);
+                    Assert.True(Ui.Until(() => Status(fMain) == "Disconnected"));
                 });
             }
         }

@@ -197,7 +197,7 @@ namespace LinkClient.Tests
             pServer = Process.Start(pInfo);
             pServer.OutputDataReceived += (s, e) => { if (e.Data != null) lock (Lines) Lines.Add(e.Data); };
             pServer.BeginOutputReadLine();
-            Assert.True(Ui.Until(() => Printed("Listening"), 10000), "the server stand-in did not start");
+            Assert.True(SpinWait.SpinUntil(() => Printed("Listening"), 10000), "the server stand-in did not start");
         }
 
         public bool Printed(string sText)
