@@ -61,7 +61,7 @@ namespace LinkClient.Tests
                     // Leave the one window as a new test expects it: disconnected, no chat text.
                     if (Get<Button>(fMain, "btnDisconnect").Enabled) Click(fMain, "btnDisconnect");
                     Get<TextBox>(fMain, "txtRData").Clear();
-                    foreach (Form fOther in Application.OpenForms.Cast<Form>().Where(f => f != fMain).ToList()) fOther.Hide();
+                    foreach (Form fOther in Application.OpenForms.Cast<Form>().Where(f => f != fMain).ToList()) fOther.Dispose();
                     Array.Clear(SessionInfo.PrivateForm, 0, SessionInfo.PrivateForm.Length);
                     SessionInfo.ServerInformation = null;
                     SessionInfo.UserlistRequest = false;
@@ -114,25 +114,30 @@ namespace LinkClient.Tests
         public static List<string> Answering(Action aTrigger, DialogResult dResult = DialogResult.OK, string sInput = null, int iWait = 0)
         {
             List<string> lTexts = new List<string>();
-            HashSet<Form> hAnswered = new HashSet<Form>();
+            Dictionary<Form, int> dSeen = new Dictionary<Form, int>();
             System.Windows.Forms.Timer tAnswer = new System.Windows.Forms.Timer();
             tAnswer.Interval = 50;
             tAnswer.Tick += (s, e) =>
             {
-                foreach (Form fDialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && hAnswered.Add(f)).ToList())
+                foreach (Form fDialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList())
                 {
+                    // Answered once, a few ticks after it shows, and after this tick returns, so that
+                    // a dialog opened by the answer (a save dialog's overwrite question) is seen too.
+                    dSeen[fDialog] = dSeen.ContainsKey(fDialog) ? dSeen[fDialog] + 1 : 1;
+                    if (dSeen[fDialog] != 3) continue;
+
                     FieldInfo fText = fDialog.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
                     if (fText != null)
                     {
                         lock (lTexts) lTexts.Add((string)fText.GetValue(fDialog));
-                        // A message box may be shown by the client's listening thread.
-                        if (fDialog.InvokeRequired) fDialog.BeginInvoke(new Action(() => fDialog.DialogResult = dResult));
-                        else fDialog.DialogResult = dResult;
+                        fDialog.BeginInvoke(new Action(() => fDialog.DialogResult = dResult));
                     }
                     else
                     {
-                        AllControls(fDialog).OfType<TextBox>().First().Text = sInput;
-                        AllControls(fDialog).OfType<Button>().First(b => b.Text == "OK").PerformClick();
+                        // An input box gets the text; a save dialog keeps the name it proposes.
+                        if (sInput != null) AllControls(fDialog).OfType<TextBox>().First().Text = sInput;
+                        Button bAnswer = AllControls(fDialog).OfType<Button>().First(b => b.Text.Replace("&", "") == "OK" || b.Text.Replace("&", "") == "Save");
+                        fDialog.BeginInvoke(new Action(bAnswer.PerformClick));
                     }
                 }
             };
