@@ -22,13 +22,6 @@ namespace LinkClient.Tests
             Ui.Call(fMain, "menuChat_Opening", null, new CancelEventArgs());
         }
 
-        private static T Shown<T>() where T : Form
-        {
-            T fForm = null;
-            Assert.True(Ui.Until(() => (fForm = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible)) != null));
-            return fForm;
-        }
-
         [Fact]
         public void PrivateChatSendsAndReopensTheSameWindow()
         {
@@ -41,7 +34,7 @@ namespace LinkClient.Tests
                     OpenMenuFor(fMain, "bob");
                     Ui.Click(fMain, "itemPrivMsg");
 
-                    frmPrivate fPrivate = Shown<frmPrivate>();
+                    frmPrivate fPrivate = Ui.Shown<frmPrivate>();
                     Assert.Equal("Private Chat - bob", fPrivate.Text);
                     Ui.SetText(fPrivate, "txtMessage", "secret");
                     Ui.Click(fPrivate, "btnSend");
@@ -51,7 +44,7 @@ namespace LinkClient.Tests
                     fPrivate.Close();
                     Assert.False(fPrivate.Visible);
                     Ui.Click(fMain, "itemPrivMsg");
-                    Assert.Same(fPrivate, Shown<frmPrivate>());
+                    Assert.Same(fPrivate, Ui.Shown<frmPrivate>());
                     Assert.Single(SessionInfo.PrivateForm.Where(f => f != null));
                 });
             }
@@ -67,16 +60,16 @@ namespace LinkClient.Tests
                 {
                     ConnectWith(fMain, sServer, 2);
                     pBob.Send("Palice:first");
-                    frmPrivateRequest fRequest = Shown<frmPrivateRequest>();
+                    frmPrivateRequest fRequest = Ui.Shown<frmPrivateRequest>();
                     Assert.Equal("bob: first", Ui.Get<TextBox>(fRequest, "txtMessage").Text);
                     Ui.Click(fRequest, "btnDecline");
                     Assert.True(fRequest.IsDisposed);
                     Assert.DoesNotContain(Application.OpenForms.OfType<frmPrivate>(), f => f.Visible);
 
                     pBob.Send("Palice:second");
-                    fRequest = Shown<frmPrivateRequest>();
+                    fRequest = Ui.Shown<frmPrivateRequest>();
                     Ui.Click(fRequest, "btnAccept");
-                    frmPrivate fPrivate = Shown<frmPrivate>();
+                    frmPrivate fPrivate = Ui.Shown<frmPrivate>();
                     Assert.Equal("Private Chat - bob", fPrivate.Text);
 
                     pBob.Send("Palice:third");
@@ -119,7 +112,7 @@ namespace LinkClient.Tests
                     OpenMenuFor(fMain, "bob");
                     string sQuestion = Ui.Answering(() => Ui.Click(fMain, "itemPrivMsg"), DialogResult.Yes).Single();
                     Assert.StartsWith("bob is currently blocked", sQuestion);
-                    Assert.Equal("Private Chat - bob", Shown<frmPrivate>().Text);
+                    Assert.Equal("Private Chat - bob", Ui.Shown<frmPrivate>().Text);
                     Assert.False(SessionInfo.IsUserBlocked("bob"));
                 });
             }

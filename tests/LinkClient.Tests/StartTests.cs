@@ -29,9 +29,6 @@ namespace LinkClient.Tests
                 Assert.Equal("hp", Ui.Get<TextBox>(fMain, "txtPassword").Text);
                 Assert.False(Ui.Get<TextBox>(fMain, "txtNickname").Enabled);
                 Assert.False(Ui.Get<TextBox>(fMain, "txtPort").Enabled);
-                File.WriteAllText(SessionInfo.GetProfileFile(), "<Profiles />");
-                Ui.Call(fMain, "LoadProfileList");
-                File.Delete(SessionInfo.GetProfileFile());
             });
         }
 

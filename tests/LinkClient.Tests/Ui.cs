@@ -60,6 +60,13 @@ namespace LinkClient.Tests
                 {
                     // Leave the one window as a new test expects it: disconnected, no chat text.
                     if (Get<Button>(fMain, "btnDisconnect").Enabled) Click(fMain, "btnDisconnect");
+                    if (File.Exists(SessionInfo.GetProfileFile()))
+                    {
+                        // An empty profile list unlocks the fields again.
+                        File.WriteAllText(SessionInfo.GetProfileFile(), "<Profiles />");
+                        Call(fMain, "LoadProfileList");
+                        File.Delete(SessionInfo.GetProfileFile());
+                    }
                     Get<TextBox>(fMain, "txtRData").Clear();
                     foreach (Form fOther in Application.OpenForms.Cast<Form>().Where(f => f != fMain).ToList()) fOther.Dispose();
                     Array.Clear(SessionInfo.PrivateForm, 0, SessionInfo.PrivateForm.Length);
@@ -71,6 +78,13 @@ namespace LinkClient.Tests
 
             Assert.True(mDone.WaitOne(60000), "the UI thread did not finish the test");
             if (eFailure != null) throw new Exception(eFailure.Message, eFailure);
+        }
+
+        public static T Shown<T>() where T : Form
+        {
+            T fForm = null;
+            Assert.True(Until(() => (fForm = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible)) != null));
+            return fForm;
         }
 
         public static T Get<T>(object oForm, string sName)
