@@ -45,7 +45,7 @@ namespace LinkClient.Tests
                     Assert.False(fPrivate.Visible);
                     Ui.Click(fMain, "itemPrivMsg");
                     Assert.Same(fPrivate, Ui.Shown<frmPrivate>());
-                    Assert.Single(SessionInfo.PrivateForm.Where(f => f != null));
+                    Assert.Single(SessionInfo.PrivateForm, f => f != null);
                 });
             }
         }

@@ -43,7 +43,10 @@ namespace LinkClient.Tests
                     Assert.StartsWith("There appears to be an error in your nickname.", sMessage);
                     Assert.False(sServer.Printed("<-"));
 
-                    sMessage = Ui.Answering(() => Ui.Connect(fMain, sServer, "alice", "wrong"), iWait: 5000).Single();
+                    Ui.Connect(fMain, sServer, "alice", "wrong");
+                    // The error waits for the user while the user list timer comes due.
+                    Ui.Until(() => false, 1500);
+                    sMessage = Ui.Answering(() => { }, iWait: 5000).Single();
                     Assert.StartsWith("Link has encountered an error.", sMessage);
                     Assert.True(Ui.Until(() => Status(fMain) == "Disconnected"));
                     Assert.True(Ui.Get<Button>(fMain, "btnConnect").Enabled);
