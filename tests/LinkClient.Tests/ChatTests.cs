@@ -9,12 +9,6 @@ namespace LinkClient.Tests
 {
     public class ChatTests
     {
-        private static void ConnectWith(frmMain fMain, Server sServer, int iUsers)
-        {
-            Ui.Connect(fMain, sServer, "alice");
-            Assert.True(Ui.Until(() => Ui.Users(fMain).Length == iUsers));
-        }
-
         /// <summary>Selects a user in the list and opens its menu, as a right click does.</summary>
         private static void OpenMenuFor(frmMain fMain, string sUser)
         {
@@ -30,7 +24,7 @@ namespace LinkClient.Tests
             {
                 Ui.Run(fMain =>
                 {
-                    ConnectWith(fMain, sServer, 2);
+                    Ui.ConnectWith(fMain, sServer, 2);
                     OpenMenuFor(fMain, "bob");
                     Ui.Click(fMain, "itemPrivMsg");
 
@@ -58,7 +52,7 @@ namespace LinkClient.Tests
             {
                 Ui.Run(fMain =>
                 {
-                    ConnectWith(fMain, sServer, 2);
+                    Ui.ConnectWith(fMain, sServer, 2);
                     pBob.Send("Palice:first");
                     frmPrivateRequest fRequest = Ui.Shown<frmPrivateRequest>();
                     Assert.Equal("bob: first", Ui.Get<TextBox>(fRequest, "txtMessage").Text);
@@ -90,7 +84,7 @@ namespace LinkClient.Tests
             {
                 Ui.Run(fMain =>
                 {
-                    ConnectWith(fMain, sServer, 3);
+                    Ui.ConnectWith(fMain, sServer, 3);
                     OpenMenuFor(fMain, "alice");
                     Assert.False(Ui.Get<ToolStripMenuItem>(fMain, "itemPrivMsg").Enabled);
                     Assert.False(Ui.Get<ToolStripMenuItem>(fMain, "itemBlockUser").Enabled);

@@ -89,8 +89,7 @@ namespace LinkClient.Tests
             {
                 Ui.Run(fMain =>
                 {
-                    Ui.Connect(fMain, sServer, "alice");
-                    Assert.True(Ui.Until(() => Ui.Users(fMain).Length == 2));
+                    Ui.ConnectWith(fMain, sServer, 2);
                     Button bSend = Ui.Get<Button>(fMain, "btnSend");
                     Ui.SetText(fMain, "txtMessage", new string('x', 501));
                     Assert.False(bSend.Enabled);
@@ -116,8 +115,7 @@ namespace LinkClient.Tests
             {
                 Ui.Run(fMain =>
                 {
-                    Ui.Connect(fMain, sServer, "alice");
-                    Assert.True(Ui.Until(() => Ui.Users(fMain).Length == 1));
+                    Ui.ConnectWith(fMain, sServer, 1);
 
                     using (Peer pCarol = new Peer(sServer, "carol"))
                     {
@@ -156,8 +154,7 @@ namespace LinkClient.Tests
             {
                 Ui.Run(fMain =>
                 {
-                    Ui.Connect(fMain, sServer, "alice");
-                    Assert.True(Ui.Until(() => Ui.Users(fMain).Length == 2));
+                    Ui.ConnectWith(fMain, sServer, 2);
 
                     Assert.Empty(Ui.Answering(() => Ui.Click(fMain, "btnCNick"), sInput: "alison"));
                     Assert.True(Ui.Until(() => Ui.Users(fMain).Contains("alison")));
@@ -177,8 +174,7 @@ namespace LinkClient.Tests
             {
                 Ui.Run(fMain =>
                 {
-                    Ui.Connect(fMain, sServer, "alice");
-                    Assert.True(Ui.Until(() => Ui.Users(fMain).Length == 2));
+                    Ui.ConnectWith(fMain, sServer, 2);
                     Ui.Get<ListBox>(fMain, "lstUsers").SelectedItem = "bob";
                     Ui.Call(fMain, "menuChat_Opening", null, new System.ComponentModel.CancelEventArgs());
 

@@ -193,6 +193,13 @@ namespace LinkClient.Tests
             Click(fMain, "btnConnect");
         }
 
+        /// <summary>Connects as alice and waits for the user list to hold the given number.</summary>
+        public static void ConnectWith(frmMain fMain, Server sServer, int iUsers)
+        {
+            Connect(fMain, sServer, "alice");
+            Assert.True(Until(() => Users(fMain).Length == iUsers));
+        }
+
         public static string[] Users(frmMain fMain)
         {
             return Get<ListBox>(fMain, "lstUsers").Items.Cast<object>().Select(o => o.ToString()).ToArray();
