@@ -9,9 +9,15 @@ namespace LinkClient
     {
         /// <summary>
         /// Decides whether Save overwrites a matching profile node or appends a new one. Edit sets
-        /// it; selecting in the list or reloading clears it.
+        /// it; New, selecting in the list or reloading clears it.
         /// </summary>
         private bool bEditProfile;
+
+        /// <summary>
+        /// The stored name of the profile that Edit opened, which Save looks up even when the
+        /// name field has been changed.
+        /// </summary>
+        private string sEditProfileName;
 
         private bool EditProfile
         {
@@ -341,7 +347,7 @@ namespace LinkClient
                 xDocument.XmlResolver = null;
                 xDocument.Load(SessionInfo.GetProfileFile());
 
-                XmlNode xModifyNode = this.FindProfileNode(xDocument, sSelectedProfileName);
+                XmlNode xModifyNode = this.FindProfileNode(xDocument, this.sEditProfileName);
                 
                 try
                 {
@@ -452,6 +458,7 @@ namespace LinkClient
         /// </summary>
         private void btnNewProfile_Click(object sender, EventArgs e)
         {
+            this.EditProfile = false;
             this.btnSave.Enabled = true;
             this.btnEdit.Enabled = false;
             this.txtIPAddress.ReadOnly = false;
@@ -492,9 +499,13 @@ namespace LinkClient
                 this.LoadProfileList();
                 SessionInfo.SavedProfilesRequest = true;
             }
-            catch (Exception)
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException)
             {
                 MessageBox.Show("Please input a valid port number!", "Invalid Port Number", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Link", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -505,6 +516,7 @@ namespace LinkClient
         private void btnEdit_Click(object sender, EventArgs e)
         {
             this.EditProfile = true;
+            this.sEditProfileName = this.txtProfileName.Text;
             this.btnSave.Enabled = true;
             this.btnEdit.Enabled = false;
             this.txtIPAddress.ReadOnly = false;

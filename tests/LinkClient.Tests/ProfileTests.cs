@@ -39,8 +39,10 @@ namespace LinkClient.Tests
                 Assert.False(File.Exists(SessionInfo.GetProfileFile()));
                 Ui.SetText(fProfiles, "txtPort", "7000");
                 Ui.Click(fProfiles, "btnSave");
+                // New after Edit adds a profile rather than editing one.
+                Ui.Click(fProfiles, "btnEdit");
                 NewProfile(fProfiles, "Work", "7001");
-                Ui.Click(fProfiles, "btnSave");
+                Assert.Empty(Ui.Answering(() => Ui.Click(fProfiles, "btnSave")));
 
                 Assert.Equal("No", Stored("Home", "Default"));
                 Assert.Equal("Yes", Stored("Work", "Default"));
@@ -49,16 +51,17 @@ namespace LinkClient.Tests
 
                 Ui.Get<ListBox>(fProfiles, "lstProfiles").SelectedItem = "Home";
                 Ui.Click(fProfiles, "btnEdit");
+                Ui.SetText(fProfiles, "txtProfileName", "House");
                 Ui.SetText(fProfiles, "txtPort", "7002");
-                Ui.Click(fProfiles, "btnSave");
-                Assert.Equal("7002", Stored("Home", "Port"));
+                Assert.Empty(Ui.Answering(() => Ui.Click(fProfiles, "btnSave")));
+                Assert.Equal("7002", Stored("House", "Port"));
 
                 Ui.Get<ListBox>(fProfiles, "lstProfiles").SelectedItem = "Work (Default)";
                 Assert.Equal("Are you sure you want to delete this profile?", Ui.Answering(() => Ui.Click(fProfiles, "btnDelete"), DialogResult.Yes).Single());
-                Assert.Equal(new[] { "Home" }, XDocument.Load(SessionInfo.GetProfileFile()).Root.Elements("Profile").Select(x => (string)x.Attribute("Name")));
+                Assert.Equal(new[] { "House" }, XDocument.Load(SessionInfo.GetProfileFile()).Root.Elements("Profile").Select(x => (string)x.Attribute("Name")));
                 Assert.True(Ui.Until(() => cMain.Items.Count == 1));
 
-                cMain.SelectedItem = "Home";
+                cMain.SelectedItem = "House";
                 Assert.Equal("7002", Ui.Get<TextBox>(fMain, "txtPort").Text);
                 Assert.Equal("home", Ui.Get<TextBox>(fMain, "txtNickname").Text);
                 Assert.False(Ui.Get<TextBox>(fMain, "txtPort").Enabled);
