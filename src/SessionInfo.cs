@@ -108,8 +108,8 @@ public class SessionInfo {
 		}
 	}
 	public static void SetAvailableUsers(string[] users) {
-		// Copies into the fixed 20-slot array starting at index 0; slots past the input's length
-		// keep their old values, and an input longer than 20 throws.
+		// Replaces the whole list: a fresh array of at least 20 slots, grown to hold a longer input.
+		sAvailableUsers = new string[System.Math.Max(users.Length, 20)];
 		users.CopyTo(sAvailableUsers, 0);
 	}
 	public static bool IsUserBlocked(string user) {

@@ -666,9 +666,9 @@ namespace LinkClient
 							this.Invoke(new DisconnectHandler(Disconnect));
 						}
 					}
-					catch (Exception ex)
+					catch (Exception)
 					{
-						if (!ex.Message.Contains("Thread was being aborted."))
+						if ((Thread.CurrentThread.ThreadState & System.Threading.ThreadState.AbortRequested) == 0)
 						{
 							MessageBox.Show("Link has encountered an error. Here are the possible reasons for this fault:" + "\n\n" + 
                                             "(1) - You have lost your connection to the internet" + "\n\n" + 
@@ -764,18 +764,17 @@ namespace LinkClient
         
 		private void AttemptConnection()
 		{
-            IPAddress[] IPA = Dns.GetHostAddresses(txtIPAddress.Text);
-										
 			while (SessionInfo.ConnectionCount < 4)
 			{
 				try
 				{
+					IPAddress[] IPA = Dns.GetHostAddresses(txtIPAddress.Text);
 					SessionInfo.SocketClient.Connect(IPA[0].ToString(), Int32.Parse(txtPort.Text));
 					SessionInfo.Hostname = IPA[0].ToString();
 					SessionInfo.TransmitStream = SessionInfo.SocketClient.GetStream();
 					break;
 				}
-				catch (SocketException)
+				catch (Exception)
 				{
 					SessionInfo.ConnectionCount++;
 					ConnectionStatusHandler CSH = new ConnectionStatusHandler(UpdateConnectionStatus);
@@ -809,6 +808,7 @@ namespace LinkClient
 					string sendTmp = null;
 
 					btnConnect.Enabled = false;
+					itemConnect.Enabled = false;
 					lblStatus.Text = "Connecting..";
 					SessionInfo.ConnectionCount = 1;
 
@@ -898,6 +898,7 @@ namespace LinkClient
 					{
 						lblStatus.Text = "Couldn't connect to server!";
 						btnConnect.Enabled = true;
+						itemConnect.Enabled = true;
 					}
 
 				}
@@ -933,8 +934,16 @@ namespace LinkClient
                     byte[] myWriteBuffer = System.Text.Encoding.ASCII.GetBytes(sPacket);
 
                     lblStatus.Text = "Transferring Data..";
-                    SessionInfo.TransmitStream.Write(myWriteBuffer, 0, myWriteBuffer.Length);
-                    SessionInfo.TransmitStream.Flush();
+                    try
+                    {
+                        SessionInfo.TransmitStream.Write(myWriteBuffer, 0, myWriteBuffer.Length);
+                        SessionInfo.TransmitStream.Flush();
+                    }
+                    catch (IOException)
+                    {
+                        Disconnect();
+                        return;
+                    }
                     lblStatus.Text = "Data Transmitted";
 
                     txtMessage.Text = null;
@@ -994,8 +1003,16 @@ namespace LinkClient
                     myWriteBuffer = Encoding.ASCII.GetBytes(sendTmp);
 
                     lblStatus.Text = "Transferring Data..";
-                    SessionInfo.TransmitStream.Write(myWriteBuffer, 0, myWriteBuffer.Length);
-                    SessionInfo.TransmitStream.Flush();
+                    try
+                    {
+                        SessionInfo.TransmitStream.Write(myWriteBuffer, 0, myWriteBuffer.Length);
+                        SessionInfo.TransmitStream.Flush();
+                    }
+                    catch (IOException)
+                    {
+                        Disconnect();
+                        return;
+                    }
                     lblStatus.Text = "Data Transmitted";
                 }
 			}
@@ -1024,8 +1041,16 @@ namespace LinkClient
                     myWriteBuffer = Encoding.ASCII.GetBytes(sendTmp);
 
                     lblStatus.Text = "Transferring Data..";
-                    SessionInfo.TransmitStream.Write(myWriteBuffer, 0, myWriteBuffer.Length);
-                    SessionInfo.TransmitStream.Flush();
+                    try
+                    {
+                        SessionInfo.TransmitStream.Write(myWriteBuffer, 0, myWriteBuffer.Length);
+                        SessionInfo.TransmitStream.Flush();
+                    }
+                    catch (IOException)
+                    {
+                        Disconnect();
+                        return;
+                    }
                     lblStatus.Text = "Data Transmitted";
                 }
             }
@@ -1068,8 +1093,16 @@ namespace LinkClient
 					myWriteBuffer = Encoding.ASCII.GetBytes(sendTmp);
 
 					lblStatus.Text = "Transferring Data..";
-					SessionInfo.TransmitStream.Write(myWriteBuffer, 0, myWriteBuffer.Length);
-					SessionInfo.TransmitStream.Flush();
+					try
+					{
+						SessionInfo.TransmitStream.Write(myWriteBuffer, 0, myWriteBuffer.Length);
+						SessionInfo.TransmitStream.Flush();
+					}
+					catch (IOException)
+					{
+						Disconnect();
+						return;
+					}
 					lblStatus.Text = "Data Transmitted";
 
 					sendTmp = "U";
@@ -1077,8 +1110,16 @@ namespace LinkClient
 					sendTmp = Encryption.EncryptData(encrypt);
 					myWriteBuffer = Encoding.ASCII.GetBytes(sendTmp);
 
-					SessionInfo.TransmitStream.Write(myWriteBuffer, 0, myWriteBuffer.Length);
-					SessionInfo.TransmitStream.Flush();
+					try
+					{
+						SessionInfo.TransmitStream.Write(myWriteBuffer, 0, myWriteBuffer.Length);
+						SessionInfo.TransmitStream.Flush();
+					}
+					catch (IOException)
+					{
+						Disconnect();
+						return;
+					}
 
 					SessionInfo.NumberOfChangedNicknames += 1;
 
@@ -1120,6 +1161,7 @@ namespace LinkClient
 					}
 				}
 
+				object oSelected = lstUsers.SelectedItem;
 				lstUsers.Items.Clear();
 				string[] str = Packet.Split('\n');
 				SessionInfo.SetAvailableUsers(str);
@@ -1127,9 +1169,9 @@ namespace LinkClient
 				lstUsers.Items.RemoveAt(lstUsers.Items.Count-1);
 				lstUsers.SetSelected(0, true);
 
-				if (lstUsers.SelectedIndex != -1)
+				if (oSelected != null && lstUsers.Items.Contains(oSelected))
 				{
-					lstUsers.SetSelected(lstUsers.SelectedIndex, true);
+					lstUsers.SelectedItem = oSelected;
 				}
 
 				if ((lstUsers.Items.Count > 0) && (GetUsers.Interval != 12000))
@@ -1225,9 +1267,9 @@ namespace LinkClient
 				tListen.Abort();
 			}
 
-			if (SessionInfo.ReceiveStream != null && SessionInfo.SocketClient != null)
+			if (SessionInfo.SocketClient != null)
 			{
-				SessionInfo.ReceiveStream.Close();
+				if (SessionInfo.ReceiveStream != null) SessionInfo.ReceiveStream.Close();
 				SessionInfo.SocketClient.Close();
 			}
 
@@ -1399,7 +1441,7 @@ namespace LinkClient
 		private void FlashWin_Tick(object sender, System.EventArgs e)
 		{
             if (GetForegroundWindow() != this.Handle) { FlashWindow(this.Handle, true); }
-			FlashWindow(this.Handle, false);
+			else FlashWindow(this.Handle, false);
 			FlashWin.Stop();
 		}
 
@@ -1433,8 +1475,16 @@ namespace LinkClient
                     sendTmp = Encryption.EncryptData(encrypt);
                     myWriteBuffer = Encoding.ASCII.GetBytes(sendTmp);
 
-                    SessionInfo.TransmitStream.Write(myWriteBuffer, 0, myWriteBuffer.Length);
-                    SessionInfo.TransmitStream.Flush();
+                    try
+                    {
+                        SessionInfo.TransmitStream.Write(myWriteBuffer, 0, myWriteBuffer.Length);
+                        SessionInfo.TransmitStream.Flush();
+                    }
+                    catch (IOException)
+                    {
+                        Disconnect();
+                        return;
+                    }
                 }
 			} else { Disconnect(); }
 		}
@@ -1549,8 +1599,16 @@ namespace LinkClient
                 sendTmp = Encryption.EncryptData(encrypt);
                 myWriteBuffer = Encoding.ASCII.GetBytes(sendTmp);
 
-                SessionInfo.TransmitStream.Write(myWriteBuffer, 0, myWriteBuffer.Length);
-                SessionInfo.TransmitStream.Flush();
+                try
+                {
+                    SessionInfo.TransmitStream.Write(myWriteBuffer, 0, myWriteBuffer.Length);
+                    SessionInfo.TransmitStream.Flush();
+                }
+                catch (IOException)
+                {
+                    Disconnect();
+                    return;
+                }
 
                 SessionInfo.UserlistRequest = true;
             }
@@ -1581,8 +1639,16 @@ namespace LinkClient
 			sendTmp = Encryption.EncryptData(encrypt);
 			myWriteBuffer = Encoding.ASCII.GetBytes(sendTmp);
 
-			SessionInfo.TransmitStream.Write(myWriteBuffer, 0, myWriteBuffer.Length);
-			SessionInfo.TransmitStream.Flush();
+			try
+			{
+				SessionInfo.TransmitStream.Write(myWriteBuffer, 0, myWriteBuffer.Length);
+				SessionInfo.TransmitStream.Flush();
+			}
+			catch (IOException)
+			{
+				Disconnect();
+				return;
+			}
 			
 			if (SessionInfo.ServerInformation != null && SessionInfo.ServerInformation.Length > 0)
             {

@@ -45,8 +45,16 @@ namespace LinkClient
                     sPacket = Encryption.EncryptData(sPacket.ToCharArray());
                     byte[] myWriteBuffer = Encoding.ASCII.GetBytes(sPacket);
 
-                    SessionInfo.TransmitStream.Write(myWriteBuffer, 0, myWriteBuffer.Length);
-                    SessionInfo.TransmitStream.Flush();
+                    try
+                    {
+                        SessionInfo.TransmitStream.Write(myWriteBuffer, 0, myWriteBuffer.Length);
+                        SessionInfo.TransmitStream.Flush();
+                    }
+                    catch (System.IO.IOException)
+                    {
+                        // Not sent, so the message stays in the box; the main window reports the lost connection.
+                        return;
+                    }
 
                     this.UpdateReceivedMessages("(" + dtDate.Hour.ToString("00") + ":" + dtDate.Minute.ToString("00") + ") " + SessionInfo.Nickname + ": " + sMessage.Trim());
                     this.txtMessage.Text = null;

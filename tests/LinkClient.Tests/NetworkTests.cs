@@ -43,6 +43,12 @@ namespace LinkClient.Tests
                     Assert.StartsWith("There appears to be an error in your nickname.", sMessage);
                     Assert.False(sServer.Printed("<-"));
 
+                    Ui.SetText(fMain, "txtNickname", "alice");
+                    Ui.SetText(fMain, "txtPort", "70a");
+                    Ui.Click(fMain, "btnConnect");
+                    Assert.Equal("Couldn't connect to server!", Status(fMain));
+                    Assert.True(Ui.Get<Button>(fMain, "btnConnect").Enabled);
+
                     Ui.Connect(fMain, sServer, "alice", "wrong");
                     // The error waits for the user while the user list timer comes due.
                     Ui.Until(() => false, 1500);
@@ -104,6 +110,18 @@ namespace LinkClient.Tests
                     Assert.True(Ui.Until(() => tChat.Text.Contains("bob: hi alice") && tChat.Text.Contains("alice: hello there")));
                     Assert.Matches(@"\(\d\d:\d\d\) alice: hello there", tChat.Text);
                     Assert.True(pBob.Got("Malice: hello there"));
+
+                    // The server goes away unseen (no messages pumped): a send disconnects and keeps the text.
+                    sServer.Dispose();
+                    System.Threading.Thread.Sleep(500);
+                    for (int i = 0; i < 5 && Status(fMain) != "Disconnected"; i++)
+                    {
+                        Ui.SetText(fMain, "txtMessage", "anyone?");
+                        Ui.Click(fMain, "btnSend");
+                        System.Threading.Thread.Sleep(200);
+                    }
+                    Assert.Equal("Disconnected", Status(fMain));
+                    Assert.Equal("anyone?", Ui.Get<TextBox>(fMain, "txtMessage").Text);
                 });
             }
         }
@@ -118,13 +136,29 @@ namespace LinkClient.Tests
                     Ui.ConnectWith(fMain, sServer, 1);
 
                     using (Peer pCarol = new Peer(sServer, "carol"))
+                    using (Peer pDave = new Peer(sServer, "dave"))
                     {
                         Ui.Click(fMain, "btnRequestUserList");
                         string sMessage = Ui.Answering(() => Ui.Click(fMain, "btnRequestUserList")).Single();
 
                         Assert.Equal("Please wait for the userlist to update!", sMessage);
-                        Assert.True(Ui.Until(() => Ui.Users(fMain).Contains("carol")));
+                        Assert.True(Ui.Until(() => Ui.Users(fMain).Contains("dave")));
+
+                        // A refresh keeps the user selected in the list.
+                        ListBox lUsers = Ui.Get<ListBox>(fMain, "lstUsers");
+                        lUsers.SelectedItem = "carol";
+                        Ui.Click(fMain, "btnRequestUserList");
+                        Assert.True(Ui.Until(() => !SessionInfo.UserlistRequest));
+                        Assert.Equal("carol", lUsers.SelectedItem);
                     }
+
+                    // A shorter list drops the users who left; a list of more than 20 is kept whole.
+                    Assert.True(Ui.Until(() => sServer.Printed("carol left") && sServer.Printed("dave left")));
+                    Ui.Click(fMain, "btnRequestUserList");
+                    Assert.True(Ui.Until(() => !Ui.Users(fMain).Contains("dave")));
+                    Assert.False(SessionInfo.IsUserAvailable("dave"));
+                    SessionInfo.SetAvailableUsers(Enumerable.Range(0, 21).Select(i => "user" + i).ToArray());
+                    Assert.True(SessionInfo.IsUserAvailable("user20"));
                 });
             }
         }

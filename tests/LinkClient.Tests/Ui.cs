@@ -233,7 +233,7 @@ namespace LinkClient.Tests
 
         public void Dispose()
         {
-            pServer.Kill();
+            if (!pServer.HasExited) pServer.Kill();
         }
     }
 
