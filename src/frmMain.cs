@@ -68,9 +68,9 @@ namespace LinkClient
         private System.Windows.Forms.SaveFileDialog saveLogDialogue;
         private System.Windows.Forms.ToolStripMenuItem itemBlockUser;
         private System.Windows.Forms.ToolStripMenuItem itemProfileManager;
-        private System.Windows.Forms.ToolStripMenuItem itemOpenServerManager;
+        private System.Windows.Forms.ToolStripMenuItem itemOpenProfileManager;
         private System.Windows.Forms.ComboBox cboProfileSelect;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label lblProfile;
 
 		private delegate void UpdateHandler(String Packet);
 		private delegate void DisconnectHandler();
@@ -96,7 +96,7 @@ namespace LinkClient
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmMain));
             this.ctrlGServerInfo = new System.Windows.Forms.GroupBox();
             this.cboProfileSelect = new System.Windows.Forms.ComboBox();
-            this.label1 = new System.Windows.Forms.Label();
+            this.lblProfile = new System.Windows.Forms.Label();
             this.btnRequestUserList = new System.Windows.Forms.Button();
             this.btnServerInformation = new System.Windows.Forms.Button();
             this.btnSaveLog = new System.Windows.Forms.Button();
@@ -135,7 +135,7 @@ namespace LinkClient
             this.sFile = new System.Windows.Forms.ToolStripSeparator();
             this.itemExit = new System.Windows.Forms.ToolStripMenuItem();
             this.itemProfileManager = new System.Windows.Forms.ToolStripMenuItem();
-            this.itemOpenServerManager = new System.Windows.Forms.ToolStripMenuItem();
+            this.itemOpenProfileManager = new System.Windows.Forms.ToolStripMenuItem();
             this.itemHelp = new System.Windows.Forms.ToolStripMenuItem();
             this.itemWebsite = new System.Windows.Forms.ToolStripMenuItem();
             this.sHelp = new System.Windows.Forms.ToolStripSeparator();
@@ -154,7 +154,7 @@ namespace LinkClient
             this.ctrlGServerInfo.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.ctrlGServerInfo.Controls.Add(this.cboProfileSelect);
-            this.ctrlGServerInfo.Controls.Add(this.label1);
+            this.ctrlGServerInfo.Controls.Add(this.lblProfile);
             this.ctrlGServerInfo.Controls.Add(this.btnRequestUserList);
             this.ctrlGServerInfo.Controls.Add(this.btnServerInformation);
             this.ctrlGServerInfo.Controls.Add(this.btnSaveLog);
@@ -189,14 +189,14 @@ namespace LinkClient
             this.cboProfileSelect.TabIndex = 1;
             this.cboProfileSelect.SelectedIndexChanged += new System.EventHandler(this.cboProfileSelect_SelectedIndexChanged);
             // 
-            // label1
+            // lblProfile
             // 
-            this.label1.AutoSize = true;
-            this.label1.Location = new System.Drawing.Point(17, 27);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(45, 15);
-            this.label1.TabIndex = 16;
-            this.label1.Text = "Profile:";
+            this.lblProfile.AutoSize = true;
+            this.lblProfile.Location = new System.Drawing.Point(17, 27);
+            this.lblProfile.Name = "lblProfile";
+            this.lblProfile.Size = new System.Drawing.Size(45, 15);
+            this.lblProfile.TabIndex = 16;
+            this.lblProfile.Text = "Profile:";
             // 
             // btnRequestUserList
             // 
@@ -553,17 +553,17 @@ namespace LinkClient
             // itemProfileManager
             // 
             this.itemProfileManager.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.itemOpenServerManager});
+            this.itemOpenProfileManager});
             this.itemProfileManager.Name = "itemProfileManager";
             this.itemProfileManager.Size = new System.Drawing.Size(105, 20);
             this.itemProfileManager.Text = "Profile Manager";
             // 
-            // itemOpenServerManager
+            // itemOpenProfileManager
             // 
-            this.itemOpenServerManager.Name = "itemOpenServerManager";
-            this.itemOpenServerManager.Size = new System.Drawing.Size(104, 22);
-            this.itemOpenServerManager.Text = "Open";
-            this.itemOpenServerManager.Click += new System.EventHandler(this.itemOpenServerManager_Click);
+            this.itemOpenProfileManager.Name = "itemOpenProfileManager";
+            this.itemOpenProfileManager.Size = new System.Drawing.Size(104, 22);
+            this.itemOpenProfileManager.Text = "Open";
+            this.itemOpenProfileManager.Click += new System.EventHandler(this.itemOpenProfileManager_Click);
             // 
             // itemHelp
             // 
@@ -1688,7 +1688,7 @@ namespace LinkClient
             }
         }
 
-        private void itemOpenServerManager_Click(object sender, System.EventArgs e)
+        private void itemOpenProfileManager_Click(object sender, System.EventArgs e)
         {
 			new frmProfileManager().Show();
         }

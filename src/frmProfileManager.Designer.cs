@@ -27,7 +27,7 @@ namespace LinkClient
             this.txtNickname = new System.Windows.Forms.TextBox();
             this.txtPort = new System.Windows.Forms.TextBox();
             this.lblPort = new System.Windows.Forms.Label();
-            this.label1 = new System.Windows.Forms.Label();
+            this.lblPassword = new System.Windows.Forms.Label();
             this.lblIPAddress = new System.Windows.Forms.Label();
             this.lblNickname = new System.Windows.Forms.Label();
             this.gbProfiles = new System.Windows.Forms.GroupBox();
@@ -50,7 +50,7 @@ namespace LinkClient
             this.gbProfileOptions.Controls.Add(this.txtNickname);
             this.gbProfileOptions.Controls.Add(this.txtPort);
             this.gbProfileOptions.Controls.Add(this.lblPort);
-            this.gbProfileOptions.Controls.Add(this.label1);
+            this.gbProfileOptions.Controls.Add(this.lblPassword);
             this.gbProfileOptions.Controls.Add(this.lblIPAddress);
             this.gbProfileOptions.Controls.Add(this.lblNickname);
             this.gbProfileOptions.Location = new System.Drawing.Point(234, 13);
@@ -157,14 +157,14 @@ namespace LinkClient
             this.lblPort.TabIndex = 9;
             this.lblPort.Text = "Port (TCP):";
             // 
-            // label1
+            // lblPassword
             // 
-            this.label1.AutoSize = true;
-            this.label1.Location = new System.Drawing.Point(20, 125);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(62, 14);
-            this.label1.TabIndex = 8;
-            this.label1.Text = "Password:";
+            this.lblPassword.AutoSize = true;
+            this.lblPassword.Location = new System.Drawing.Point(20, 125);
+            this.lblPassword.Name = "lblPassword";
+            this.lblPassword.Size = new System.Drawing.Size(62, 14);
+            this.lblPassword.TabIndex = 8;
+            this.lblPassword.Text = "Password:";
             // 
             // lblIPAddress
             // 
@@ -242,7 +242,7 @@ namespace LinkClient
             this.Name = "frmProfileManager";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "Profile Manager";
-            this.Load += new System.EventHandler(this.frmServerManager_Load);
+            this.Load += new System.EventHandler(this.frmProfileManager_Load);
             this.gbProfileOptions.ResumeLayout(false);
             this.gbProfileOptions.PerformLayout();
             this.gbProfiles.ResumeLayout(false);
@@ -255,7 +255,7 @@ namespace LinkClient
         private System.Windows.Forms.Label lblIPAddress;
         private System.Windows.Forms.Label lblNickname;
         private System.Windows.Forms.Label lblPort;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label lblPassword;
         private System.Windows.Forms.TextBox txtPort;
         private System.Windows.Forms.TextBox txtPassword;
         private System.Windows.Forms.TextBox txtIPAddress;

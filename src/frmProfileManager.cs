@@ -420,7 +420,7 @@ namespace LinkClient
             InitializeComponent();
         }
         
-        private void frmServerManager_Load(object sender, EventArgs e)
+        private void frmProfileManager_Load(object sender, EventArgs e)
         {
             this.LoadProfileList();
         }

@@ -30,7 +30,7 @@ namespace LinkClient.Tests
         {
             Ui.Run(fMain =>
             {
-                Ui.Click(fMain, "itemOpenServerManager");
+                Ui.Click(fMain, "itemOpenProfileManager");
                 frmProfileManager fProfiles = Ui.Shown<frmProfileManager>();
                 ComboBox cMain = Ui.Get<ComboBox>(fMain, "cboProfileSelect");
 
