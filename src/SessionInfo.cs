@@ -1,4 +1,3 @@
-#pragma warning disable 109, 114, 219, 429, 168, 162
 namespace LinkClient {
 /// <summary>
 /// Static store for one connection's state, shared by every form; the instance constructor adds

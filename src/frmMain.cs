@@ -726,7 +726,6 @@ namespace LinkClient
                                 sName = reader.GetAttribute("Name");
 								if (sSelectedProfileName.Equals(sName))
 								{
-									reader.GetAttribute("Default");
 									sHost = reader.GetAttribute("Host");
 									sPort = reader.GetAttribute("Port");
 									sNickname = reader.GetAttribute("Nickname");
@@ -833,7 +832,7 @@ namespace LinkClient
 						SessionInfo.TransmitStream = SessionInfo.SocketClient.GetStream(); //Create the write stream
 
 						//Give my version number before we transmit any details
-						sendTmp = "0.35" + "|" + "Link" + txtPassword.Text.Trim();
+						sendTmp = Properties.Settings.Default.Version + "|" + "Link" + txtPassword.Text.Trim();
 						encrypt = sendTmp.ToCharArray();
 						sendTmp = Encryption.EncryptData(encrypt);
 						myWriteBuffer = Encoding.ASCII.GetBytes(sendTmp);
@@ -922,7 +921,6 @@ namespace LinkClient
 		private void SendMessage(string sPacket)
 		{
 			char[] encrypt = null;
-			DateTime dtDate = DateTime.Now;
 
 			if (SessionInfo.SocketClient.Connected)
 			{   
@@ -1087,7 +1085,7 @@ namespace LinkClient
                     byte[] myWriteBuffer = null;
                     char[] encrypt = null;
 
-                    string sendTmp = "N" + sChange.ToString();
+                    string sendTmp = "N" + sChange;
 					encrypt = sendTmp.ToCharArray();
 					sendTmp = Encryption.EncryptData(encrypt);
 					myWriteBuffer = Encoding.ASCII.GetBytes(sendTmp);
@@ -1146,7 +1144,7 @@ namespace LinkClient
 
 			DateTime dtDate = DateTime.Now;
 			
-			Packet = Packet.TrimEnd(default(char[]));
+			Packet = Packet.TrimEnd();
 			Packet = Packet.Replace("\0", string.Empty);
 
 			if (Packet.StartsWith("U"))
@@ -1398,13 +1396,11 @@ namespace LinkClient
 		private string InputBox(string Prompt, string Title, string Input)
 		{
 			int x, y;
-			string sReturn;
 			
 			x = (SystemInformation.WorkingArea.Width / 2) - 200;
 			y = (SystemInformation.WorkingArea.Height / 2) - 100;
 			
-			sReturn = Interaction.InputBox(Prompt, Title, Input, x, y);
-			return sReturn;
+			return Interaction.InputBox(Prompt, Title, Input, x, y);
 		}
 
 		public frmMain()
@@ -1652,7 +1648,7 @@ namespace LinkClient
 			
 			if (SessionInfo.ServerInformation != null && SessionInfo.ServerInformation.Length > 0)
             {
-                MessageBox.Show(SessionInfo.ServerInformation.ToString(), "Server Information", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageBox.Show(SessionInfo.ServerInformation, "Server Information", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
 		}
 
