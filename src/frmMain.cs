@@ -918,6 +918,22 @@ namespace LinkClient
 			}
 		}
 
+		// Writes one packet; a write on a lost connection disconnects and returns false.
+		private bool WriteToServer(byte[] myWriteBuffer)
+		{
+			try
+			{
+				SessionInfo.TransmitStream.Write(myWriteBuffer, 0, myWriteBuffer.Length);
+				SessionInfo.TransmitStream.Flush();
+			}
+			catch (IOException)
+			{
+				Disconnect();
+				return false;
+			}
+			return true;
+		}
+
 		private void SendMessage(string sPacket)
 		{
 			char[] encrypt = null;
@@ -932,16 +948,7 @@ namespace LinkClient
                     byte[] myWriteBuffer = System.Text.Encoding.ASCII.GetBytes(sPacket);
 
                     lblStatus.Text = "Transferring Data..";
-                    try
-                    {
-                        SessionInfo.TransmitStream.Write(myWriteBuffer, 0, myWriteBuffer.Length);
-                        SessionInfo.TransmitStream.Flush();
-                    }
-                    catch (IOException)
-                    {
-                        Disconnect();
-                        return;
-                    }
+                    if (!WriteToServer(myWriteBuffer)) return;
                     lblStatus.Text = "Data Transmitted";
 
                     txtMessage.Text = null;
@@ -1001,16 +1008,7 @@ namespace LinkClient
                     myWriteBuffer = Encoding.ASCII.GetBytes(sendTmp);
 
                     lblStatus.Text = "Transferring Data..";
-                    try
-                    {
-                        SessionInfo.TransmitStream.Write(myWriteBuffer, 0, myWriteBuffer.Length);
-                        SessionInfo.TransmitStream.Flush();
-                    }
-                    catch (IOException)
-                    {
-                        Disconnect();
-                        return;
-                    }
+                    if (!WriteToServer(myWriteBuffer)) return;
                     lblStatus.Text = "Data Transmitted";
                 }
 			}
@@ -1039,16 +1037,7 @@ namespace LinkClient
                     myWriteBuffer = Encoding.ASCII.GetBytes(sendTmp);
 
                     lblStatus.Text = "Transferring Data..";
-                    try
-                    {
-                        SessionInfo.TransmitStream.Write(myWriteBuffer, 0, myWriteBuffer.Length);
-                        SessionInfo.TransmitStream.Flush();
-                    }
-                    catch (IOException)
-                    {
-                        Disconnect();
-                        return;
-                    }
+                    if (!WriteToServer(myWriteBuffer)) return;
                     lblStatus.Text = "Data Transmitted";
                 }
             }
@@ -1091,16 +1080,7 @@ namespace LinkClient
 					myWriteBuffer = Encoding.ASCII.GetBytes(sendTmp);
 
 					lblStatus.Text = "Transferring Data..";
-					try
-					{
-						SessionInfo.TransmitStream.Write(myWriteBuffer, 0, myWriteBuffer.Length);
-						SessionInfo.TransmitStream.Flush();
-					}
-					catch (IOException)
-					{
-						Disconnect();
-						return;
-					}
+					if (!WriteToServer(myWriteBuffer)) return;
 					lblStatus.Text = "Data Transmitted";
 
 					sendTmp = "U";
@@ -1108,16 +1088,7 @@ namespace LinkClient
 					sendTmp = Encryption.EncryptData(encrypt);
 					myWriteBuffer = Encoding.ASCII.GetBytes(sendTmp);
 
-					try
-					{
-						SessionInfo.TransmitStream.Write(myWriteBuffer, 0, myWriteBuffer.Length);
-						SessionInfo.TransmitStream.Flush();
-					}
-					catch (IOException)
-					{
-						Disconnect();
-						return;
-					}
+					if (!WriteToServer(myWriteBuffer)) return;
 
 					SessionInfo.NumberOfChangedNicknames += 1;
 
@@ -1471,16 +1442,7 @@ namespace LinkClient
                     sendTmp = Encryption.EncryptData(encrypt);
                     myWriteBuffer = Encoding.ASCII.GetBytes(sendTmp);
 
-                    try
-                    {
-                        SessionInfo.TransmitStream.Write(myWriteBuffer, 0, myWriteBuffer.Length);
-                        SessionInfo.TransmitStream.Flush();
-                    }
-                    catch (IOException)
-                    {
-                        Disconnect();
-                        return;
-                    }
+                    if (!WriteToServer(myWriteBuffer)) return;
                 }
 			} else { Disconnect(); }
 		}
@@ -1595,16 +1557,7 @@ namespace LinkClient
                 sendTmp = Encryption.EncryptData(encrypt);
                 myWriteBuffer = Encoding.ASCII.GetBytes(sendTmp);
 
-                try
-                {
-                    SessionInfo.TransmitStream.Write(myWriteBuffer, 0, myWriteBuffer.Length);
-                    SessionInfo.TransmitStream.Flush();
-                }
-                catch (IOException)
-                {
-                    Disconnect();
-                    return;
-                }
+                if (!WriteToServer(myWriteBuffer)) return;
 
                 SessionInfo.UserlistRequest = true;
             }
@@ -1635,16 +1588,7 @@ namespace LinkClient
 			sendTmp = Encryption.EncryptData(encrypt);
 			myWriteBuffer = Encoding.ASCII.GetBytes(sendTmp);
 
-			try
-			{
-				SessionInfo.TransmitStream.Write(myWriteBuffer, 0, myWriteBuffer.Length);
-				SessionInfo.TransmitStream.Flush();
-			}
-			catch (IOException)
-			{
-				Disconnect();
-				return;
-			}
+			if (!WriteToServer(myWriteBuffer)) return;
 			
 			if (SessionInfo.ServerInformation != null && SessionInfo.ServerInformation.Length > 0)
             {
